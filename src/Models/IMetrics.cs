@@ -1,0 +1,7 @@
+namespace VALNEVIK.Hubble.SDK.Models
+{
+    public interface IMetrics
+    {
+        Metric[] Metrics { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace VALNEVIK.Hubble.SDK.Models
+{
+    public interface ITrackable : IFeature, IMetrics
+    {
+    }
+}
