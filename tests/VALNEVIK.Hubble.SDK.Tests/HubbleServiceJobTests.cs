@@ -29,7 +29,7 @@ namespace VALNEVIK.Hubble.SDK.Tests
         {
             Service().Initialize();
 
-            Assert.Contains("HubbleInitializeW\t" + HandleOf(Configuration) + "\t" + Configuration.AppIdentifier + "\tapi-key\tstaging\t\t1.2.3.4\t1.2\tclient-7\t\t", LogLines());
+            AssertCoreGot("HubbleInitializeW", Configuration.AppIdentifier, "api-key", "staging", "", "1.2.3.4", "1.2", "client-7", "", "");
         }
 
         [Fact]
