@@ -1,6 +1,8 @@
 namespace VALNEVIK.Hubble.SDK.Models
 {
+    using System;
     using System.Collections.Generic;
+    using System.Globalization;
 
     public class Attributes : IAttributes
     {
@@ -11,7 +13,7 @@ namespace VALNEVIK.Hubble.SDK.Models
             AttributeDictionary = new Dictionary<string, string>();
             foreach (var metric in metrics)
             {
-                AttributeDictionary.Add(metric.Id, (string)metric.Value);
+                AttributeDictionary.Add(metric.Id, metric.Value == null ? null : Convert.ToString(metric.Value, CultureInfo.InvariantCulture));
             }
         }
     }

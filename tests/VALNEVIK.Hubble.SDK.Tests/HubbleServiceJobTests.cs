@@ -57,9 +57,9 @@ namespace VALNEVIK.Hubble.SDK.Tests
         {
             var user = Guid.NewGuid().ToString();
 
-            Service().SetAttributes(new Attributes(new Metric("language", "en"), new Metric("user", user)));
+            Service().SetAttributes(new Attributes(new Metric("language", "en"), new Metric("user", user), new Metric("fontSize", 12)));
 
-            AssertCoreGot("HubbleSetCustomAttributesW", "{\"language\":\"en\",\"user\":\"" + user + "\"}");
+            AssertCoreGot("HubbleSetCustomAttributesW", "{\"language\":\"en\",\"user\":\"" + user + "\",\"fontSize\":\"12\"}");
         }
 
         [Fact]
