@@ -10,7 +10,7 @@ namespace VALNEVIK.Hubble.SDK.Services
     internal class HubbleService : IHubbleService
     {
         private readonly IHubbleCoreWrapper _hubbleCoreWrapper;
-        private readonly IHubbleConfiguration _tc;
+        private readonly IHubbleConfiguration _hubbleConfiguration;
         private uint _hubbleHandle;
 
         public void SetIdentityToken(string identityToken)
@@ -110,10 +110,10 @@ namespace VALNEVIK.Hubble.SDK.Services
             }
         }
 
-        public HubbleService(IHubbleCoreWrapper hubbleCoreWrapper, IHubbleConfiguration tc)
+        public HubbleService(IHubbleCoreWrapper hubbleCoreWrapper, IHubbleConfiguration hubbleConfiguration)
         {
             _hubbleCoreWrapper = hubbleCoreWrapper;
-            _tc = tc;
+            _hubbleConfiguration = hubbleConfiguration;
         }
 
         public void Initialize()
@@ -125,13 +125,13 @@ namespace VALNEVIK.Hubble.SDK.Services
             try
             {
                 _hubbleHandle = _hubbleCoreWrapper.HubbleInitializeW(
-                    _tc.AppIdentifier,
-                    _tc.ApiKey,
-                    _tc.EnvironmentId,
+                    _hubbleConfiguration.AppIdentifier,
+                    _hubbleConfiguration.ApiKey,
+                    _hubbleConfiguration.EnvironmentId,
                     null,
-                    _tc.BuildNumber,
-                    _tc.DisplayVersion,
-                    _tc.ClientId,
+                    _hubbleConfiguration.BuildNumber,
+                    _hubbleConfiguration.DisplayVersion,
+                    _hubbleConfiguration.ClientId,
                     null,
                     null);
             }
